@@ -1,0 +1,13 @@
+namespace CmvpResources.Services;
+
+using System.Collections.Generic;
+
+public interface ICmvpService
+{
+    void LoadData();
+    void UpdateData();
+    /// <summary>
+    /// Dates are returned as plain strings, not parsed values.
+    /// </summary>
+    List<string> GetVersionDates();
+}
