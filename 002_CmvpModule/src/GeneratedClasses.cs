@@ -517,7 +517,7 @@ namespace CmvpModule
         /// id and name are the filled-in values when one side was blank and the lookup succeeded;
         /// otherwise they come back as passed in.
         /// </summary>
-        public (int id, string name, bool nameIdMatch, bool @fixed, string msg) NameIdMatch(int id, string name, string matchType)
+        public (int id, string name, bool matched, bool idName, string msg) NameIdMatch(int id, string name, string matchType)
         {
             bool idBlank = false;
             bool nameBlank = false;

@@ -1,5 +1,4 @@
 using CavpCertSystem;
-using CmvpLanguageResource.Languages;
 using CmvpModule;
 using CmvpModule.DTOs;
 using System;

@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using CmvpModule.DTOs;
 using CmvpModule.Services;
-using CmvpUtils;
 using CmvpResources;
 
 namespace CmvpModule

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Text.Json.Serialization;
 using CavpCertSystem;
 using CmvpResources;
-using CmvpUtils;
 
 namespace CmvpModule
 {

@@ -1,4 +1,3 @@
-using CmvpResources.Entities;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 

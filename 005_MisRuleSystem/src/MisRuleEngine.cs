@@ -312,8 +312,8 @@ namespace MisRuleSystem
                 if (!_externalListSet.ContainsKey(listText))
                     throw new Exception("External List Not Loaded: " + listText);
 
-                // The stored list itself is returned, not a copy; callers that AddRange onto it
-                // grow the loaded list for every later rule.
+                // The stored list itself is returned, not a copy; callers that add entries copy it
+                // first, so the loaded list stays the same for every later rule.
                 stringList = _externalListSet[listText];
                 return stringList;
             }
@@ -387,9 +387,8 @@ namespace MisRuleSystem
             }
             
             var searchString = this.GetStringData(searchRule);
-            var searchList = this.GetStringList(listRule);
-            // This mutates the list GetStringList returned, which for an external list is the
-            // shared loaded list.
+            var searchList = new List<string>(this.GetStringList(listRule));
+            // The extra entries go onto this rule's own copy, never onto a shared external list.
             searchList.AddRange(extraList);
 
             if (searchList.Contains(searchString))
@@ -411,8 +410,8 @@ namespace MisRuleSystem
 
             var failList = new List<string>();
             var searchList = this.GetStringList(searchRule);
-            var dataList = this.GetStringList(listRule);
-            // Appending here also changes a shared external list when the second value names one.
+            var dataList = new List<string>(this.GetStringList(listRule));
+            // Appending to this rule's own copy leaves a shared external list as it was loaded.
             dataList.AddRange(extraList);
             foreach (var entry in searchList)
             {
@@ -435,7 +434,7 @@ namespace MisRuleSystem
     /// </summary>
     public class MisRuleResult
     {
-        public MisRuleResult(bool passed, string failReason)
+        public MisRuleResult(bool passed, string failReason = "")
         {
             this.Passed = passed;
             this.FailReason = failReason;

@@ -20,6 +20,42 @@ public class Module_2_8_3 : Module
 }
 
 /// <summary>
+/// 2.8.3 layout of a security function implementation: one sfId and type where 2.8.4 has
+/// sfTypeList.
+/// </summary>
+public class SecFunImpl_2_8_3
+{
+    [JsonPropertyName("name")]
+    public string Name { get; set; }
+
+    [JsonPropertyName("sfId")]
+    public int SfId { get; set; }
+
+    [JsonPropertyName("type")]
+    public string Type { get; set; }
+
+    [JsonPropertyName("description")]
+    public string Description { get; set; }
+
+    [JsonPropertyName("sfPropList")]
+    public List<AlgoPropSimple> SfPropList { get; set; }
+
+    [JsonPropertyName("algorithmList")]
+    public List<AlgorithmImpl> AlgorithmList { get; set; }
+
+    public SecFunImpl_2_8_3()
+    {
+        Name = "";
+        SfId = 0;
+        Type = "";
+        Description = "";
+        SfPropList = new List<AlgoPropSimple>();
+        AlgorithmList = new List<AlgorithmImpl>();
+    }
+
+}
+
+/// <summary>
 /// Older layout where swFwVersions was a plain list of strings.
 /// </summary>
 public class OpEnvSwFwHyTestedPre2_8_3 : OpEnvSwFwHyTested

@@ -48,7 +48,7 @@ public class ModuleSchemaUpgradeService
         options.PropertyNamingPolicy = JsonNamingPolicy.CamelCase;
         options.PropertyNameCaseInsensitive = true;
         options.NumberHandling = JsonNumberHandling.AllowReadingFromString;
-        options.Converters.Add(new JsonReaderStringToIntConverter());
+        options.Converters.Add(new CavpCertSystem.Services.StringToIntConverter());
         options.Converters.Add(new JsonReaderIntToBoolConverter());
         options.Converters.Add(new JsonReaderNullToEmptyStringConverter());
         options.Converters.Add(new JsonReaderArraytoEmptyStringConverter());

@@ -124,7 +124,7 @@ public class ModuleService
             options.PropertyNamingPolicy = JsonNamingPolicy.CamelCase;
             options.PropertyNameCaseInsensitive = true;
             options.NumberHandling = JsonNumberHandling.AllowReadingFromString;
-            options.Converters.Add(new JsonReaderStringToIntConverter());
+            options.Converters.Add(new StringToIntConverter());
             options.Converters.Add(new JsonReaderIntToBoolConverter());
 
             // A JSON null list would give null here and MergeProps would fail on it.

@@ -12,5 +12,14 @@ namespace CmvpResources.Models
 
         [JsonPropertyName("SF_ABBREV")]
         public string SfAbbrev { get; set; }
+
+        /// <summary>
+        /// The class does not declare IComparable, so the standard sorts will not use this. It
+        /// throws if SfAbbrev is null.
+        /// </summary>
+        public int CompareTo(object obj) {
+            SecurityFunction otherAlgo = (SecurityFunction)obj;
+            return this.SfAbbrev.CompareTo(otherAlgo.SfAbbrev);
+        }
     }
 }

@@ -203,7 +203,7 @@ public class AlgorithmsService : ICmvpService
     /// as blank, and a blank side is filled from the other. Returns the id, the name, valid,
     /// updated (true only when something was filled in) and a reason.
     /// </summary>
-    public (int, string, bool, bool, string) NameIdMatch(int id, string name, string matchType)
+    public (int id, string name, bool matched, bool idName, string msg) NameIdMatch(int id, string name, string matchType)
     {
         bool validateId = false;
         bool validateName = false;

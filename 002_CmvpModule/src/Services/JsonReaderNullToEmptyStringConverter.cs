@@ -1,0 +1,33 @@
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+
+namespace CmvpModule.Services
+{
+    /// <summary>
+    /// Reads a JSON null as an empty string, so a string member is never left null.
+    /// </summary>
+    public class JsonReaderNullToEmptyStringConverter : JsonConverter<string>
+    {
+        // Without this the serializer sets null itself and never calls Read for a null token.
+        public override bool HandleNull => true;
+
+        public override bool CanConvert(Type typeToConvert)
+        {
+            return typeToConvert == typeof(string);
+        }
+
+        public override string Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+        {
+            if (reader.TokenType == JsonTokenType.Null) { return ""; }
+
+            // Any other kind of token is left to GetString, which throws if it is not a string.
+            return reader.GetString();
+        }
+
+        public override void Write(Utf8JsonWriter writer, string value, JsonSerializerOptions options)
+        {
+            writer.WriteStringValue(value);
+        }
+    }
+}
