@@ -35,14 +35,14 @@ namespace CmvpResources
             // If resource file directory does not exist, attempt to load from resource file zip
             if (!Directory.Exists(_directoryService.ResourceDirectory))
             {
-                string resourceZipFileName = _directoryService.ProgramDirectory + "\\ResourceFiles.zip";
+                string resourceZipFileName = Path.Combine(_directoryService.ProgramDirectory, "ResourceFiles.zip");
                 if(!LoadZipFile(resourceZipFileName)) 
                     throw new Exception("Unable to load resources");
             }
             
             // The zip may extract without error yet lack this file, so its presence is checked
             // separately before the group is opened.
-            if (!File.Exists(_directoryService.ResourceDirectory + "\\ResourceDataGroup.json"))
+            if (!File.Exists(Path.Combine(_directoryService.ResourceDirectory, "ResourceDataGroup.json")))
                 throw new Exception("Unable to find ResourceDataGroup.json");
 
             _resourceDataProvider.OpenGroup();
@@ -57,7 +57,7 @@ namespace CmvpResources
         {
             if (resourceZipFilename.Equals(""))
             {
-                resourceZipFilename = _directoryService.ProgramDirectory + "\\ResourceFiles.zip";
+                resourceZipFilename = Path.Combine(_directoryService.ProgramDirectory, "ResourceFiles.zip");
             }
             
             if (!File.Exists(resourceZipFilename))

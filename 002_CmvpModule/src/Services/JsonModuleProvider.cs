@@ -26,9 +26,7 @@ public class JsonModuleProvider : IModuleProvider
     public string ReadModule(string moduleName)
     {
         _moduleName = moduleName;
-        // The path is built with a backslash separator, so it only resolves as intended on Windows
-        // paths.
-        _moduleFilename = _directoryService.ModDocsDirectory + $@"\{_moduleName}.json";
+        _moduleFilename = Path.Combine(_directoryService.ModDocsDirectory, $"{_moduleName}.json");
 
         return File.ReadAllText(_moduleFilename);
 
@@ -43,7 +41,7 @@ public class JsonModuleProvider : IModuleProvider
         if (!newName.Equals(""))
         {
             _moduleName = newName;
-            _moduleFilename = _directoryService.ModDocsDirectory + $@"\{newName}.json";
+            _moduleFilename = Path.Combine(_directoryService.ModDocsDirectory, $"{newName}.json");
         }
 
         // The previous contents go to a ".bck" file first; the copy overwrites any older backup,

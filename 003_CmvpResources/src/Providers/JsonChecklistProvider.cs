@@ -24,7 +24,7 @@ namespace CmvpResources.Providers {
         /// </summary>
         public void SetChecklist(string checklistName) {
             _name = checklistName;
-            string  fullFilename = _cmvpDirectoryService.ChecklistDirectory + @"\" + _name + ".ckt";
+            string  fullFilename = Path.Combine(_cmvpDirectoryService.ChecklistDirectory, _name + ".ckt");
             if (!File.Exists(fullFilename)) {
                 throw new FileNotFoundException(fullFilename);
             }

@@ -57,8 +57,8 @@ namespace CmvpResources.Providers {
 
         public void SetName(string name) {
             _reviewName = name;
-            // For example, name "M1" gives "<ModReviewDirectory>\M1.rvw".
-            _reviewFilename = _cmvpDirectoryService.ModReviewDirectory + @"\" + _reviewName + ".rvw";
+            // For example, name "M1" gives "<ModReviewDirectory>/M1.rvw".
+            _reviewFilename = Path.Combine(_cmvpDirectoryService.ModReviewDirectory, _reviewName + ".rvw");
             return;
         }
     }

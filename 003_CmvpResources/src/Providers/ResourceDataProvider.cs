@@ -29,7 +29,7 @@ namespace CmvpResources.Providers {
             _ignoreEndpoints = newVal;
         }
         public void OpenGroup() {
-            string      groupFilename = _directoryService.ResourceDirectory + @"\ResourceDataGroup.json";
+            string      groupFilename = Path.Combine(_directoryService.ResourceDirectory, "ResourceDataGroup.json");
 
             if (!File.Exists(groupFilename)) {
                 throw new FileNotFoundException(groupFilename);
@@ -59,7 +59,7 @@ namespace CmvpResources.Providers {
             // even when a later source succeeded.
             foreach (ResourceSource resourceSource in item.ResourceSourceList) {
                 if (resourceSource.SourceType.Equals("File")) {
-                    string      fullFilename = _directoryService.ResourceDirectory + @"\" + resourceSource.SourcePath;
+                    string      fullFilename = Path.Combine(_directoryService.ResourceDirectory, resourceSource.SourcePath);
                     if (!File.Exists(fullFilename)) {
                         errorList.Add("No resource data file: " + resourceSource.SourcePath);
                         continue;
@@ -83,7 +83,7 @@ namespace CmvpResources.Providers {
                     }
                     // There is one cache file per resource, named after the resource rather than
                     // the endpoint.
-                    string      cacheFilename = _directoryService.ResourceDirectory + @"\" + item.ResourceName + "-cache.json";
+                    string      cacheFilename = Path.Combine(_directoryService.ResourceDirectory, item.ResourceName + "-cache.json");
                     if (File.Exists(cacheFilename)) {
                         TimeSpan    timeDifference = DateTime.Now - File.GetLastWriteTime(cacheFilename);
                         // The cache is used when it is no older than CacheDays. For example, with
@@ -283,7 +283,7 @@ namespace CmvpResources.Providers {
         }
 
         private string GetJsonStringFromEndpoint(string endpointURL) {
-            string          pfxFullFilename = _directoryService.LocalDataDirectory + @"\NIST_Client_Certificate.pfx";
+            string          pfxFullFilename = Path.Combine(_directoryService.LocalDataDirectory, "NIST_Client_Certificate.pfx");
             HttpClientHandler       clientHandler = new HttpClientHandler();
             clientHandler.ClientCertificates.Add(new X509Certificate2(pfxFullFilename, "<PFX_PASSWORD>"));
             HttpClient              client = new HttpClient(clientHandler);

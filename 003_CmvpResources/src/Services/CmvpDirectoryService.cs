@@ -29,7 +29,7 @@ namespace CmvpResources.Services
         {
             // Rooted in per-user local application data, so each Windows user gets separate
             // resource files.
-            _localDataDirectory = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\CMVPApps";
+            _localDataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CMVPApps");
             
             // Create local app data directory if it does not exist
             if (!Directory.Exists(_localDataDirectory))
@@ -37,7 +37,7 @@ namespace CmvpResources.Services
                 Directory.CreateDirectory(_localDataDirectory);
             }
             
-            _resourceDirectory = _localDataDirectory + "\\ResourceFiles";
+            _resourceDirectory = Path.Combine(_localDataDirectory, "ResourceFiles");
 
             // Create resource directory if it does not exist
             if (!Directory.Exists(_resourceDirectory))
@@ -45,7 +45,7 @@ namespace CmvpResources.Services
                 Directory.CreateDirectory(_resourceDirectory);
             }
             
-            _logFileDirectory = _localDataDirectory + "\\LogFiles";
+            _logFileDirectory = Path.Combine(_localDataDirectory, "LogFiles");
             
             // Create log file directory if it does not exist
             if (!Directory.Exists(_logFileDirectory))
@@ -67,7 +67,7 @@ namespace CmvpResources.Services
         public void SetModDocsDirectory(string modDocsDirectory)
         {
             _modDocsDirectory = modDocsDirectory;
-            _modReviewDirectory = _modDocsDirectory + "\\ReviewFiles";
+            _modReviewDirectory = Path.Combine(_modDocsDirectory, "ReviewFiles");
         }
 
         public void SetModReviewDirectory(string modReviewDirectory)
@@ -84,7 +84,7 @@ namespace CmvpResources.Services
             // the result depends on where the process started.
             if (string.IsNullOrEmpty(newResourceDirectory))
             {
-                _resourceDirectory = Environment.CurrentDirectory + "\\ResourceFiles";
+                _resourceDirectory = Path.Combine(Environment.CurrentDirectory, "ResourceFiles");
             }
             else
             {
@@ -96,7 +96,7 @@ namespace CmvpResources.Services
         {
             if (string.IsNullOrEmpty(newChecklistDirectory))
             {
-                _checklistDirectory = Environment.CurrentDirectory + "\\ResourceFiles";
+                _checklistDirectory = Path.Combine(Environment.CurrentDirectory, "ResourceFiles");
             }
             else
             {
