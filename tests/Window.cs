@@ -34,6 +34,23 @@ public class Window
 
     public static string ShippedResources => Path.Combine(AppContext.BaseDirectory, "ResourceFiles");
 
+    public static string Data(string file) => File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", file));
+
+    /// <summary>
+    /// Writes text as the file "name.json" in the module folder, as Select Module finds it.
+    /// </summary>
+    public void PutModule(string name, string text) => File.WriteAllText(Path.Combine(Dir, name + ".json"), text);
+
+    /// <summary>
+    /// Select Module, then Load and Upgrade, as their handlers run them.
+    /// </summary>
+    public CmvpModule.Module Load(string name)
+    {
+        ModuleService.ReadModule(name);
+        ModuleService.LoadAndUpgradeModule();
+        return ModuleService.GetModule();
+    }
+
     /// <summary>
     /// With shipped true the resource folder holds a copy of ResourceFiles; otherwise it is empty.
     /// </summary>

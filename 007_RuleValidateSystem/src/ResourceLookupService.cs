@@ -12,6 +12,12 @@ namespace RuleValidateSystem
         private Module _curMod;
         private AlgorithmsService _algorithmsService;
 
+        public ResourceLookupService(Module curMod, AlgorithmsService algorithmsService)
+        {
+            _curMod = curMod;
+            _algorithmsService = algorithmsService;
+        }
+
         /// <summary>
         /// Returns true with an empty string when every implemented algorithm display name is in
         /// the canonical list; otherwise returns false with the missing names joined by commas,

@@ -21,8 +21,11 @@ namespace CmvpModule.Services
         {
             if (reader.TokenType == JsonTokenType.Null) { return ""; }
 
-            // Any other kind of token is left to GetString, which throws if it is not a string.
-            return reader.GetString();
+            // Only the first string converter in the options is ever asked, so any other token is
+            // handed on to the next one added after this, such as the array converter; without one
+            // GetString reads it and throws if it is not a string.
+            var next = options.Converters.OfType<JsonConverter<string>>().SkipWhile(x => x != this).Skip(1).FirstOrDefault();
+            return next == null ? reader.GetString() : next.Read(ref reader, typeToConvert, options);
         }
 
         public override void Write(Utf8JsonWriter writer, string value, JsonSerializerOptions options)
