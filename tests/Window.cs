@@ -29,6 +29,8 @@ public class Window
     public readonly RuleValidate RuleValidate;
     public readonly SchemaVerify SchemaVerify = new SchemaVerify();
     public readonly ModuleService ModuleService;
+    public readonly TableResourceService TableResourceService;
+    public readonly TableBuilder TableBuilder;
     public readonly FieldBuilder FieldBuilder = new FieldBuilder();
     public readonly IdNumVerify IdNumVerify;
 
@@ -81,6 +83,8 @@ public class Window
         RuleValidate = new RuleValidate(AlgorithmsService, RuleEngine);
         ModuleService = new ModuleService(new JsonModuleProvider(DirectoryService), new ModuleSchemaUpgradeService(ResourceProvider),
             new JsonCavpOeAlgoFullProvider(DirectoryService), AlgorithmsService);
+        TableResourceService = new TableResourceService(IsoSectionService, SupplementalItemService, AlgorithmsService, PublicationsService);
+        TableBuilder = new TableBuilder(TableResourceService);
         IdNumVerify = new IdNumVerify(AlgorithmsService);
 
         if (start)
