@@ -114,7 +114,7 @@ public class BuildSpTests
         Assert.Equal(new[] { "Is the module a sub-chip cryptographic subsystem?", "False" }, Row(settings, 0));
 
         var unknown = window.TableBuilder.BuildTable("securitylevels");
-        Assert.Equal(0, unknown.Columns.Count);
+        Assert.Empty(unknown.Columns);
         Assert.Empty(unknown.Rows);
 
         // Every table SpContentInfo lists has its layout in TableFormat and builds the columns it names.

@@ -55,8 +55,8 @@ namespace CmvpResources.Providers {
             ActiveResource      activeResource = null;
             List<string>        errorList = new List<string>();
 
-            // Each source that is tried and fails adds an error. Any errors at all cause a throw,
-            // even when a later source succeeded.
+            // Each source that is tried and fails adds an error. The errors are thrown together only
+            // when no source could be taken.
             foreach (ResourceSource resourceSource in item.ResourceSourceList) {
                 if (resourceSource.SourceType.Equals("File")) {
                     string      fullFilename = Path.Combine(_directoryService.ResourceDirectory, resourceSource.SourcePath);
@@ -93,24 +93,25 @@ namespace CmvpResources.Providers {
                             break;
                         }
                     }
-                    {
-                        // A failed request throws straight out of this method instead of adding an
-                        // error and moving on.
+                    try {
                         string      jsonString = GetJsonStringFromEndpoint(resourceSource.SourcePath);
                         SaveCacheFile(cacheFilename, jsonString);
-                        if (!File.Exists(cacheFilename)) {
-                            errorList.Add("No local cache file and no response from endpoint: " + item.ResourceName);
-                            continue;
-                        }
-                        activeResource = new ActiveResource(resourceDataName, resourceSource, cacheFilename);
-                        break;
+                    } catch {
+                        // A failed request leaves either an older cache file, which is then used,
+                        // or none, and then the next source is tried.
                     }
+                    if (!File.Exists(cacheFilename)) {
+                        errorList.Add("No local cache file and no response from endpoint: " + item.ResourceName);
+                        continue;
+                    }
+                    activeResource = new ActiveResource(resourceDataName, resourceSource, cacheFilename);
+                    break;
                 }
                 // Reached only when the type matched none of the known kinds, since every known
                 // kind ends with a break or a continue.
                 errorList.Add("Invalid resource data type: " + resourceSource.SourceType);
             }
-            if (errorList.Count > 0) {
+            if (activeResource == null && errorList.Count > 0) {
                 throw new Exception(string.Join(", ", errorList));
             }
             return activeResource;
