@@ -93,6 +93,13 @@ public class ModuleTests
         Assert.StartsWith("Direction - Decrypt, Encrypt" + Environment.NewLine + "Key Length - 128, 256", gcm.PropertiesListStr);
         // SHA2-256's capability is for another certificate.
         Assert.Empty(algos.Single(x => x.AlgoDisplayName == "SHA2-256").PropertiesList);
+
+        // A capability without a value, then one with a value and the same id.
+        File.WriteAllText(Path.Combine(window.Dir, "good_certcaps.json"), Window.Data("certcaps.json").Replace("\"8.2.1\", \"childCapabilities\": []}",
+            "null, \"childCapabilities\": []}, {\"propertyId\": 103, \"propertyDisplayName\": \"IV Mode\", \"capabilityValue\": \"8.2.1\"}"));
+        var gcmProps = window.Load("good").CavpCertSet.CavpImplAlgoList.Single(x => x.AlgoDisplayName == "AES-GCM").PropertiesList;
+        Assert.Equal(new[] { null, "8.2.1" }, gcmProps[3].ChildPropList.Select(x => x.PropertyValue));
+        Assert.True(gcmProps.Contains(gcmProps[3]));
     }
 
     [Fact]

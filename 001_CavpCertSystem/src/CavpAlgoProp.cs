@@ -82,7 +82,7 @@ namespace CavpCertSystem
         // Implement the IEquatable interface
         public bool Equals(CavpAlgoProp? other)
         {
-            if (Name.Equals(other.Name) && PropertyValue.Equals(other.PropertyValue) && PropertyId == other.PropertyId)
+            if (string.Equals(Name, other.Name) && string.Equals(PropertyValue, other.PropertyValue) && PropertyId == other.PropertyId)
             {
                 if (ChildPropList == null)
                 {

@@ -114,7 +114,7 @@ namespace CavpCertSystem
                     // always set it to a list.
                     if (toChildProp.ChildPropList.Count() > 0)
                     {
-                        thisOutStr = thisOutStr + "\n" + indent + FormatProps(toChildProp.ChildPropList, indent + "  ");
+                        thisOutStr = thisOutStr + "\n" + FormatProps(toChildProp.ChildPropList, indent + "  ");
                     }
                 }
                 lines.Add(thisOutStr);

@@ -51,7 +51,8 @@ namespace CavpCertSystem.Services
                 return "";
             }
             string jsonString = File.ReadAllText(_listFilename);
-            var jsonEle = JsonDocument.Parse(jsonString).RootElement;
+            using JsonDocument jsonDoc = JsonDocument.Parse(jsonString);
+            var jsonEle = jsonDoc.RootElement;
             if (!jsonEle.TryGetProperty("data", out JsonElement cavpOeAlgoFullListEle))
             {
                 throw new Exception("No data Property in CavpOeAlgoFull File: " + _listFilename);

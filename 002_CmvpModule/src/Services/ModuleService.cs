@@ -192,9 +192,9 @@ public class ModuleService
                 }
                 else
                 {
-                    // PropertyValue must not be null here or Equals throws.
+                    // A property added from a capability without a value holds a null PropertyValue.
                     prop = propList.Find(x => x.PropertyId == cap.PropertyId && 
-                                            x.PropertyValue.Equals(cap.CapabilityValue));
+                                            string.Equals(x.PropertyValue, cap.CapabilityValue));
                 }
 
                 // Existing matches are kept unchanged; only missing capabilities are added, so
