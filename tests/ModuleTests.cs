@@ -73,6 +73,10 @@ public class ModuleTests
         Assert.Equal(4, current.SecFunImplList[1].SfTypeList.Single().SfId);
         Assert.Equal(2, current.SecFunImplList[1].AlgorithmList.Count);
         Assert.True(window.ModuleService.IsModuleLoaded);
+
+        // A newer schema version in the current layout is read as the current layout.
+        window.PutModule("newer", Window.Data("good.json").Replace("\"2.8.4\"", "\"2.8.5\""));
+        Assert.Equal(4, window.Load("newer").SecFunImplList[1].SfTypeList.Single().SfId);
     }
 
     [Fact]

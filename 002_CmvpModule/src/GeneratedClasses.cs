@@ -621,9 +621,8 @@ namespace CmvpModule
                 // Keep recursing to the bottom of the child heirarchy
                 if (algoProp.ChildPropList == null)
                 {
-                    // A null child list ends the whole call, not just this entry, so later
-                    // siblings in the same list are not renamed.
-                    return;
+                    // A null child list skips only this entry; later siblings are still renamed.
+                    continue;
                 }
                 if (algoProp.ChildPropList.Count > 0)
                 {

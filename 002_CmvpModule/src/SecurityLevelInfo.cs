@@ -26,12 +26,12 @@ namespace CmvpModule
         }
 
         /// <summary>
-        /// The new list holds the same SecLevel objects as the source, not copies of them.
+        /// The new list holds copies of the source's SecLevel objects.
         /// </summary>
         public SecurityLevelInfo(SecurityLevelInfo other)
         {
             OverallLevel = other.OverallLevel;
-            SecLevels = other.SecLevels.ToList();
+            SecLevels = other.SecLevels.Select(x => new SecLevel(x)).ToList();
         }
 
         /// <summary>

@@ -27,7 +27,8 @@ public class ModuleSchemaUpgradeService
         // The upgraded module is stamped with this version however old its input was.
         string curVersion = _resourceDataProvider.GetResourceDataVersionOnly("SchemaMis");
 
-        var root = JsonDocument.Parse(moduleStr).RootElement;
+        using JsonDocument moduleDoc = JsonDocument.Parse(moduleStr);
+        var root = moduleDoc.RootElement;
         JsonElement schemaVersionE;
         string schemaVersion = "";
         if (root.TryGetProperty("schemaVersion", out schemaVersionE))
@@ -66,7 +67,7 @@ public class ModuleSchemaUpgradeService
         // check for sfTypeList which indicates version 2.8.5 and above. 
         Module? module = null;
         // The version check is an ordinal string comparison, not a numeric one.
-        if (!moduleStr.Contains("sfTypeList") || (schemaVersion.CompareTo("2.8.4") > 0))
+        if (!moduleStr.Contains("sfTypeList") || (schemaVersion.CompareTo("2.8.4") < 0))
         {
             var moduleDTO = JsonSerializer.Deserialize<Module_2_8_3>(moduleStr, options);
             module = new Module(moduleDTO);

@@ -70,7 +70,8 @@ public class ModuleService
 
         _moduleStrVersion = "";
         // Invalid JSON throws here after the raw text and name were already stored.
-        var root = JsonDocument.Parse(_moduleStr).RootElement;
+        using JsonDocument moduleDoc = JsonDocument.Parse(_moduleStr);
+        var root = moduleDoc.RootElement;
         JsonElement schemaVersion;
 
         if (!root.TryGetProperty("schemaVersion", out schemaVersion))
