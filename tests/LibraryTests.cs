@@ -77,6 +77,7 @@ public class LibraryTests
 
             provider.SetIgnoreEndpoints(true);
             Assert.Equal("Local.json", provider.GetActiveSource("Fallback").SourcePath);
+            Assert.Equal("Endpoints ignored: Publications", Assert.Throws<Exception>(() => provider.GetActiveSource("Publications")).Message);
             provider.SetIgnoreEndpoints(false);
         }
 

@@ -19,6 +19,16 @@ public class ResourceTests
         Assert.Contains("SubChip", window.SupplementalItemService.GetSuppList());
         Assert.Equal("2.8.4", window.ResourceProvider.GetResourceDataVersionOnly("SchemaMis"));
         Assert.Contains(window.SpContentService.GetSpContentList(), x => x.ContentType == "Table");
+
+        // Without a resource folder the start extracts ResourceFiles.zip from the program's folder.
+        var fresh = new Window(shipped: false, start: false);
+        Directory.Delete(fresh.DirectoryService.ResourceDirectory);
+        string zip = Path.Combine(fresh.DirectoryService.ProgramDirectory, "ResourceFiles.zip");
+        File.Delete(zip);
+        ZipFile.CreateFromDirectory(Window.ShippedResources, zip);
+        fresh.ResourceManager.LoadResourceInfo();
+        fresh.ResourceManager.LoadServicesData();
+        Assert.Equal(12, fresh.IsoSectionService.MainList.Count);
     }
 
     [Fact]

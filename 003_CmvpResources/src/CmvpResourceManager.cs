@@ -50,8 +50,8 @@ namespace CmvpResources
 
         /// <summary>
         /// An empty name falls back to ResourceFiles.zip in the program directory. Returns false
-        /// when the zip or the target folder is missing or extraction throws, and true only after a
-        /// full extract.
+        /// when the zip is missing or extraction throws, and true only after a full extract. A
+        /// missing target folder is created.
         /// </summary>
         public bool LoadZipFile(string resourceZipFilename = "")
         {
@@ -65,14 +65,13 @@ namespace CmvpResources
                 return false;
             }
             
-            // The archive is opened before the folder check and is never disposed, so the file
-            // handle stays open after this method returns.
-            ZipArchive archive = ZipFile.OpenRead(resourceZipFilename);
+            // The archive is disposed, and its file handle closed, when this method returns.
+            using ZipArchive archive = ZipFile.OpenRead(resourceZipFilename);
             var resourceDirectoryExist = new DirectoryInfo(_directoryService.ResourceDirectory);
             
             if (!resourceDirectoryExist.Exists)
             {
-                return false;
+                resourceDirectoryExist.Create();
             }
             
             try

@@ -79,6 +79,7 @@ namespace CmvpResources.Providers {
                 }
                 if (resourceSource.SourceType.Equals("Endpoint")) {
                     if (_ignoreEndpoints) {
+                        errorList.Add("Endpoints ignored: " + item.ResourceName);
                         continue;
                     }
                     // There is one cache file per resource, named after the resource rather than
@@ -111,7 +112,7 @@ namespace CmvpResources.Providers {
                 // kind ends with a break or a continue.
                 errorList.Add("Invalid resource data type: " + resourceSource.SourceType);
             }
-            if (activeResource == null && errorList.Count > 0) {
+            if (activeResource == null) {
                 throw new Exception(string.Join(", ", errorList));
             }
             return activeResource;
@@ -181,6 +182,7 @@ namespace CmvpResources.Providers {
             } catch {
                 throw new Exception("Can't parse data into Json Document ");
             }
+            using JsonDocument  parsedDocument = jsonDocument;
 
             JsonElement         root = jsonDocument.RootElement;
             JsonElement         element;
@@ -239,7 +241,7 @@ namespace CmvpResources.Providers {
             string          version;
             if (activeResource.SourceType.Equals("File")) {
                 string          jsonString = File.ReadAllText(activeResource.SourceFullFilename);
-                JsonDocument    jsonDocument = JsonDocument.Parse(jsonString);
+                using JsonDocument  jsonDocument = JsonDocument.Parse(jsonString);
                 JsonElement     root = jsonDocument.RootElement;
                 JsonElement     element;
                 if (!root.TryGetProperty("version", out element)) {
