@@ -115,7 +115,7 @@ public class MisRuleEngineTests
     public void ErrorPathsThrow()
     {
         var engine = Engine();
-        Assert.Equal("Invalid Rule Type: x", Assert.Throws<Exception>(() => engine.EvaluateRule(Rule("Bogus", "x"))).Message);
+        Assert.Equal("Invalid Rule Type: Bogus", Assert.Throws<Exception>(() => engine.EvaluateRule(Rule("Bogus", "x"))).Message);
         Assert.Equal("Invalid Rule Type: XOR", Assert.Throws<Exception>(() => engine.EvaluateRule(Op("XOR"))).Message);
         Assert.StartsWith("Unable to parse rule", Assert.Throws<Exception>(() => engine.EvaluateDirectRule("curModule.NoSuchMember == 1")).Message);
         Assert.Equal("External List Not Loaded: SecurityFunctionsAbbrevList",

@@ -119,7 +119,7 @@ namespace MisRuleSystem
                 default:
                     // Unknown rule types throw rather than fail, so a bad tree aborts evaluation
                     // instead of producing a result.
-                    throw new Exception("Invalid Rule Type: " + curRule.RuleValueList.First());
+                    throw new Exception("Invalid Rule Type: " + curRule.RuleType);
             }
 
         }
