@@ -196,10 +196,10 @@ public partial class MainWindow : Window
         catch (Exception ex)
         {
             _ = System.Windows.MessageBox.Show("Error Reading Module: " + ex.Message);
+            return;
         }
 
-        // This line runs after the catch as well, so the name and version are reported even when
-        // reading threw.
+        // Reached only when reading succeeded, so the name and version are those of a read module.
         _resultItems.Add(new ResultItem("Loaded Module " + _moduleService.GetName() + ", Schema Version: " + _moduleService.GetVersionFromJson()));
 
         
@@ -261,10 +261,11 @@ public partial class MainWindow : Window
         catch (Exception ex)
         {
             _resultItems.Add(new ResultItem("Error Loading and Updating Module - Unresolvable Schema Errors: " + ex.Message));
+            return;
         }
             
-        // The remaining actions are enabled even when the upgrade threw, and the success message
-        // below is added in either case.
+        // The remaining actions are enabled, and the success message added, only after the upgrade
+        // succeeded.
         VerifyRulesButton.IsEnabled = true;
         ShowErrorsCheckbox.IsEnabled = true;
         VerifyIdsButton.IsEnabled = true;
@@ -368,7 +369,7 @@ public partial class MainWindow : Window
         string originalDocument = dialog.FileName;
 
         // The template is opened read-only. Output goes to a separate file beside it.
-        var doc = WordprocessingDocument.Open(originalDocument, false);
+        using var doc = WordprocessingDocument.Open(originalDocument, false);
         // For example, "C:\sp\tmpl.docx" produces "C:\sp\tmpl-new.docx". An existing file with
         // that name is the target.
         string newDocument = Path.GetDirectoryName(originalDocument)  + "\\" + Path.GetFileNameWithoutExtension(originalDocument) + "-new.docx";
