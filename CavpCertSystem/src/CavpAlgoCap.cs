@@ -34,16 +34,16 @@ namespace CavpCertSystem
         /// Deep copy: every child is copied recursively, and null strings or a null child list come
         /// out as empty values.
         /// </summary>
-        public CavpAlgoCap(CavpAlgoCap misAlgoProp)
+        public CavpAlgoCap(CavpAlgoCap algoCap)
         {
-            CapabilityId = misAlgoProp.CapabilityId;
-            PropertyId = misAlgoProp.PropertyId;
-            PropertyDisplayName = misAlgoProp.PropertyDisplayName ?? "";
-            CapabilityValue = misAlgoProp.CapabilityValue ?? "";
+            CapabilityId = algoCap.CapabilityId;
+            PropertyId = algoCap.PropertyId;
+            PropertyDisplayName = algoCap.PropertyDisplayName ?? "";
+            CapabilityValue = algoCap.CapabilityValue ?? "";
             ChildCapabilities = new List<CavpAlgoCap>();
-            if (misAlgoProp.ChildCapabilities != null)
+            if (algoCap.ChildCapabilities != null)
             {
-                foreach (CavpAlgoCap prop in misAlgoProp.ChildCapabilities)
+                foreach (CavpAlgoCap prop in algoCap.ChildCapabilities)
                 {
                     ChildCapabilities.Add(new CavpAlgoCap(prop));
                 }
