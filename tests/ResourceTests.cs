@@ -11,7 +11,7 @@ public class ResourceTests
     {
         var window = new Window();
         Assert.Equal(3, window.AlgorithmsService.GetAlgoIdFromName("AES-GCM"));
-        Assert.Equal("BC-Auth", window.AlgorithmsService.GetSF("AES-GCM").sfAbbrev);
+        Assert.Equal("BC-Auth", window.AlgorithmsService.GetSF("AES-GCM").SfAbbrev);
         Assert.Equal(window.AlgorithmsService.GetSF("AES-GCM").SfId, window.AlgorithmsService.GetSfIdFromName("BC-Auth"));
         Assert.Equal("SP 800-38D", window.PublicationsService.GetPubNameFromPubId(window.AlgorithmsService.GetPubIdFromAlgoId(3)));
         Assert.Equal("2-Cryptographic Module Specification", window.IsoSectionService.GetSectionNumNameFromSectionId(2));

@@ -517,12 +517,12 @@ namespace CmvpModule
         /// id and name are the filled-in values when one side was blank and the lookup succeeded;
         /// otherwise they come back as passed in.
         /// </summary>
-        public (int id, string name, bool matched, bool idName, string msg) NameIdMatch(int id, string name, string matchType)
+        public (int id, string name, bool matched, bool updated, string msg) NameIdMatch(int id, string name, string matchType)
         {
             bool idBlank = false;
             bool nameBlank = false;
             bool match = false;
-            bool fixet = false;
+            bool updated = false;
             string msg = "";
             Func<string, int> getIdFromName;
             Func<int, string> getNameFromId;
@@ -556,7 +556,7 @@ namespace CmvpModule
                 if (id != 0)
                 {
                     match = true;
-                    fixet = true;
+                    updated = true;
                     msg = "ID blank for Name: " + name;
                 }
                 else
@@ -572,7 +572,7 @@ namespace CmvpModule
                 if (!name.Equals(""))
                 {
                     match = true;
-                    fixet = true;
+                    updated = true;
                     msg = "Name blank for ID: " + id.ToString();
                 }
                 else
@@ -598,7 +598,7 @@ namespace CmvpModule
                 msg = "Both values are empty";
             }
 
-            return (id, name, match, fixet, msg);
+            return (id, name, match, updated, msg);
         }
 
         /// <summary>
@@ -649,10 +649,7 @@ namespace CmvpModule
                     // Only add unique SF Ids, if is doesn't already exist in our list
                     if (secFunList.Find(x => x.SfId.Equals(secFunInfo.SfId)) == null)
                     {
-                        var temp = new SecurityFunctionPair();
-                        temp.SfId = secFunInfo.SfId;
-                        temp.SfAbbrev = secFunInfo.sfAbbrev;
-                        secFunList.Add(temp);
+                        secFunList.Add(new SecurityFunctionPair(secFunInfo.SfId, secFunInfo.SfAbbrev));
                     }
                 }
             }

@@ -68,7 +68,7 @@ namespace IdNumVerifySystem
         }        
         
         /// <summary>
-        /// A matched entry is reported only when res.idName is set; a clean match adds nothing. An
+        /// A matched entry is reported only when res.updated is set; a clean match adds nothing. An
         /// unmatched entry is always reported and never changed, even when fixData is true.
         /// </summary>
         public List<string> AlgoNameIdMatch(IEnumerable<IAlgoIdName> aList, string listName, bool fixData)
@@ -79,7 +79,7 @@ namespace IdNumVerifySystem
                 var res = _algorithmsService.NameIdMatch(algo.GetAlgoId(), algo.GetAlgoName(),"ALGO");
                 if (res.matched)
                 {
-                    if (res.idName)
+                    if (res.updated)
                     {
                         if (fixData)
                         {
@@ -113,7 +113,7 @@ namespace IdNumVerifySystem
                 var res = _curModule!.CavpCertSet!.NameIdMatch(cert.GetCertId(), cert.GetCertName(), "CERT");
                 if (res.matched)
                 {
-                    if (res.idName)
+                    if (res.updated)
                     {
                         if (fixData)
                         {
@@ -147,7 +147,7 @@ namespace IdNumVerifySystem
                 var res = _algorithmsService.NameIdMatch(secFun.GetSecFunId(), secFun.GetSecFunName(),"SF");
                 if (res.matched)
                 {
-                    if (res.idName)
+                    if (res.updated)
                     {
                         if (fixData)
                         {

@@ -64,7 +64,7 @@ public class ModuleSchemaUpgradeService
         // unchanged.
         moduleStr = moduleStr.Replace("\"relatedSFI\": [],", "\"relatedSFI\": \"\",");
 
-        // check for sfTypeList which indicates version 2.8.5 and above. 
+        // check for sfTypeList which indicates version 2.8.4 and above.
         Module? module = null;
         // The version check is an ordinal string comparison, not a numeric one.
         if (!moduleStr.Contains("sfTypeList") || (schemaVersion.CompareTo("2.8.4") < 0))

@@ -3,8 +3,7 @@ using System.Text.Json.Serialization;
 namespace CmvpResources.Models
 {
     /// <summary>
-    /// Internal security function list with display order. The lowercase sfAbbrev property maps to
-    /// SF_ABBREV.
+    /// Internal security function list with display order.
     /// </summary>
     public class SecurityFunctionsInternal : IComparable
     {
@@ -18,7 +17,7 @@ namespace CmvpResources.Models
         public string? SfName { get; set; }
 
         [JsonPropertyName("SF_ABBREV")]
-        public string sfAbbrev { get; set; }
+        public string SfAbbrev { get; set; }
         
         [JsonPropertyName("Main_Function")]
         public string MainFunction { get; set; }

@@ -84,12 +84,12 @@ public class AlgorithmsService : ICmvpService
 
     public List<string> GetSecurityFunctionsInternal()
     {
-        return _securityFunctionsInternal.OrderBy(x => x.SfOrder).Select(e => e.sfAbbrev).ToList();
+        return _securityFunctionsInternal.OrderBy(x => x.SfOrder).Select(e => e.SfAbbrev).ToList();
     }
 
     public List<string> GetSecurityFunctionsInternalAndIds()
     {
-        return _securityFunctionsInternal.Select(e => e.sfAbbrev + "-" + e.SfId).ToList();
+        return _securityFunctionsInternal.Select(e => e.SfAbbrev + "-" + e.SfId).ToList();
     }
 
     /// <summary>
@@ -203,10 +203,10 @@ public class AlgorithmsService : ICmvpService
     /// as blank, and a blank side is filled from the other. Returns the id, the name, valid,
     /// updated (true only when something was filled in) and a reason.
     /// </summary>
-    public (int id, string name, bool matched, bool idName, string msg) NameIdMatch(int id, string name, string matchType)
+    public (int id, string name, bool matched, bool updated, string msg) NameIdMatch(int id, string name, string matchType)
     {
-        bool validateId = false;
-        bool validateName = false;
+        bool idBlank = false;
+        bool nameBlank = false;
         bool valid = false;
         bool updated = false;
         string reason = "";
@@ -233,12 +233,12 @@ public class AlgorithmsService : ICmvpService
         }
 
         if (id == 0)
-            validateId = true;
+            idBlank = true;
 
         if (name.Equals(""))
-            validateName = true;
+            nameBlank = true;
 
-        if (validateId && !validateName)
+        if (idBlank && !nameBlank)
         {
             id = getIdDelegate(name);
             if (id != 0)
@@ -250,7 +250,7 @@ public class AlgorithmsService : ICmvpService
             else
                 reason = "No matching ID for Name: " + name;
         }
-        else if (validateName && !validateId)
+        else if (nameBlank && !idBlank)
         {
             name = getNameDelegate(id);
             if (!name.Equals(""))
@@ -262,7 +262,7 @@ public class AlgorithmsService : ICmvpService
             else
                 reason = "No matching Name for ID: " + id;
         }
-        else if (!validateId && !validateName)
+        else if (!idBlank && !nameBlank)
         {
                 
             // Exact, case-sensitive match. An unknown id gives "" and so reports a mismatch.
