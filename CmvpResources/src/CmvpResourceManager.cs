@@ -67,11 +67,11 @@ namespace CmvpResources
             
             // The archive is disposed, and its file handle closed, when this method returns.
             using ZipArchive archive = ZipFile.OpenRead(resourceZipFilename);
-            var resourceDirectoryExist = new DirectoryInfo(_directoryService.ResourceDirectory);
+            var resourceDirectoryInfo = new DirectoryInfo(_directoryService.ResourceDirectory);
             
-            if (!resourceDirectoryExist.Exists)
+            if (!resourceDirectoryInfo.Exists)
             {
-                resourceDirectoryExist.Create();
+                resourceDirectoryInfo.Create();
             }
             
             try

@@ -44,8 +44,7 @@ namespace CmvpResources.Services {
             return item.SectionId;
         }
         public SupplementalItem? GetSupplementalItem(int suppId) {
-            SupplementalItem item = MainList.Find(x => x.SuppId == suppId);
-            return item;
+            return MainList.Find(x => x.SuppId == suppId);
         }
 
         /// <summary>
