@@ -16,7 +16,6 @@ namespace MisRuleSystem
     {
         private Module _module;
         private Dictionary<string,List<string>> _externalListSet;
-        private MisRule _misRule;
         public MisRuleEngine()
         {
             _externalListSet = new Dictionary<string, List<string>>();
@@ -64,9 +63,9 @@ namespace MisRuleSystem
                         case "AND":
                             // Stops at the first failing child and returns its result, so
                             // FailReason holds that child's reason; an empty child list passes.
-                            foreach (var chileRule in curRule.ChildRuleList)
+                            foreach (var childRule in curRule.ChildRuleList)
                             {
-                                var testChild = this.EvalRule(chileRule);
+                                var testChild = this.EvalRule(childRule);
                                 if (testChild.Passed == false)
                                     return testChild;
                             }
@@ -75,9 +74,9 @@ namespace MisRuleSystem
                         case "OR":
                             // The first passing child ends the loop; an empty child list fails
                             // with "All Failed", and child fail reasons are dropped.
-                            foreach (var chileRule in curRule.ChildRuleList)
+                            foreach (var childRule in curRule.ChildRuleList)
                             {
-                                if (EvalRule(chileRule).Passed)
+                                if (EvalRule(childRule).Passed)
                                     return new MisRuleResult(true, "");
                             }
                             return new MisRuleResult(false, "All Failed");
@@ -198,15 +197,15 @@ namespace MisRuleSystem
 
             if (ruleText.StartsWith("ExternalList>"))
             {
-                var validExternalLIstList = new List<string>();
-                validExternalLIstList.Add("CanonicalAlgorithmsList");
-                validExternalLIstList.Add("CanonicalAlgorithmsAndIdList");
-                validExternalLIstList.Add("SecurityFunctionsAbbrevList");
-                validExternalLIstList.Add("SecurityFunctionsAbbrevAndIdList");
+                var validExternalLists = new List<string>();
+                validExternalLists.Add("CanonicalAlgorithmsList");
+                validExternalLists.Add("CanonicalAlgorithmsAndIdList");
+                validExternalLists.Add("SecurityFunctionsAbbrevList");
+                validExternalLists.Add("SecurityFunctionsAbbrevAndIdList");
                 // Everything after the first '>' is the list name, e.g.
                 // "ExternalList>CanonicalAlgorithmsList" gives "CanonicalAlgorithmsList".
                 var listText = ruleText.Substring(ruleText.IndexOf(">") + 1);
-                if (!validExternalLIstList.Contains(listText))
+                if (!validExternalLists.Contains(listText))
                 {
                     errorList.Add($"Invalid External List: {listText}");
                     return errorList;
@@ -228,7 +227,7 @@ namespace MisRuleSystem
             {
                 expr = DynamicExpressionParser.ParseLambda(new[] { param }, typeof(T), ruleText);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Parse errors are rewrapped with only the rule text; the parser message is
                 // dropped.
@@ -240,7 +239,7 @@ namespace MisRuleSystem
             {
                 curDelegate = expr.Compile();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw new Exception("Unable to compile rule: " + ruleText);
             }
@@ -249,10 +248,9 @@ namespace MisRuleSystem
             {
                 // DynamicInvoke wraps errors from inside the expression, so this catch also covers
                 // null dereferences on module data.
-                var obj = (T)curDelegate.DynamicInvoke(_module);
-                return obj;
+                return (T)curDelegate.DynamicInvoke(_module);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw new Exception("Unable to invoke rule: " + ruleText);
             }
@@ -267,7 +265,7 @@ namespace MisRuleSystem
             {
                 expr = DynamicExpressionParser.ParseLambda(new[] { param }, typeof(List<string>), ruleText);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw new Exception("Unable to parse rule: " + ruleText);
             }
@@ -277,15 +275,14 @@ namespace MisRuleSystem
             {
                 curDelegate = expr.Compile();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw new Exception("Unable to compile rule: " + ruleText);
             }
 
             try
             {
-                var obj = (List<string>)curDelegate.DynamicInvoke(_module);
-                return obj;
+                return (List<string>)curDelegate.DynamicInvoke(_module);
             }
             catch (Exception ex)
             {
@@ -297,13 +294,10 @@ namespace MisRuleSystem
 
         private List<string> GetStringList(string ruleText)
         {
-            var stringList = new List<string>();
-
             if (ruleText.StartsWith("StringList>"))
             {
                 // Split on commas with no trimming, so "StringList>a, b" yields "a" and " b".
-                stringList = ruleText.Substring(ruleText.IndexOf(">") + 1).Split(",").ToList();
-                return stringList;
+                return ruleText.Substring(ruleText.IndexOf(">") + 1).Split(",").ToList();
             }
             else if (ruleText.StartsWith("ExternalList>"))
             {
@@ -314,13 +308,11 @@ namespace MisRuleSystem
 
                 // The stored list itself is returned, not a copy; callers that add entries copy it
                 // first, so the loaded list stays the same for every later rule.
-                stringList = _externalListSet[listText];
-                return stringList;
+                return _externalListSet[listText];
             }
             else
             {
-                stringList = this.GetDataListRule(ruleText);
-                return stringList;
+                return this.GetDataListRule(ruleText);
             }
         }
 
@@ -328,13 +320,12 @@ namespace MisRuleSystem
         {
             if (ruleText.StartsWith("String>"))
             {
-                var stringText = ruleText.Substring(ruleText.IndexOf(">") + 1);
-                return stringText;
+                return ruleText.Substring(ruleText.IndexOf(">") + 1);
             }
             else
             {
                 // Expression must evaluate to string; a null result flows on as the search value.
-                return (string)this.GetDataRule<string>(ruleText);
+                return this.GetDataRule<string>(ruleText);
             }
         }
 
