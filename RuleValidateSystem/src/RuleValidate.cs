@@ -83,9 +83,9 @@ namespace RuleValidateSystem
             _ruleEngine.SetModule(module);
             if (ruleItem.RuleApplies != null)
             {
-                MisRuleSystem.MisRuleResult testRes = _ruleEngine.EvaluateRule(ruleItem.RuleApplies);
+                _ruleEngine.EvaluateRule(ruleItem.RuleApplies);
             }
-            MisRuleSystem.MisRuleResult result = _ruleEngine.EvaluateRule(ruleItem.Rule);
+            _ruleEngine.EvaluateRule(ruleItem.Rule);
             return "Passed";
         }
         public List<string> ValidateRulesStr()
