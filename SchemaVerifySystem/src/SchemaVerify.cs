@@ -20,7 +20,7 @@ namespace SchemaVerifySystem
         // The output is a list of the paths and errors that are present
         public List<String> VerifyAgainstSchema(string schemaText, string jsonText)
         {
-            var r = new List<String>();
+            var errorList = new List<String>();
             // Create the schema from the schema string
             JsonSchema schema = JsonSchema.FromText(schemaText);
 
@@ -43,12 +43,12 @@ namespace SchemaVerifySystem
                     foreach (var error in res.Errors) {
                         // One line per error keyword; Key is the keyword name and Value its
                         // message, so one location can produce several lines.
-                        r.Add(evalPath + " - " + error.Key + ": " + error.Value);
+                        errorList.Add(evalPath + " - " + error.Key + ": " + error.Value);
                     }
                 }
                 
             }
-            return r;
+            return errorList;
         }
     }
 }
