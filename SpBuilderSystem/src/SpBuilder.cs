@@ -54,7 +54,7 @@ public class SpBuilder {
     // Verify required content controls
     foreach (var sc in _spContentList!.FindAll(x => x.Required)) {
       var itemName = sc.ContentName;
-      var sdtTag = sdtElements.FirstOrDefault(sdt => ((Tag?)sdt.SdtProperties!.GetFirstChild<Tag>())?.Val == itemName);
+      var sdtTag = sdtElements.FirstOrDefault(sdt => sdt.SdtProperties!.GetFirstChild<Tag>()?.Val == itemName);
       if (sdtTag == null) {
         importsList.Add("Missing Content Control: " + itemName);
       }
@@ -86,7 +86,7 @@ public class SpBuilder {
       
       if (itemReplacementType.Equals("Field")) {
         var orc = _fieldBuilder.BuildField(itemName);
-        var contentControl = sdtElements.FirstOrDefault(sdt => ((Tag?)sdt.SdtProperties!.GetFirstChild<Tag>())?.Val == itemName);
+        var contentControl = sdtElements.FirstOrDefault(sdt => sdt.SdtProperties!.GetFirstChild<Tag>()?.Val == itemName);
         if (contentControl != null) {
           // Only the first child of the run content control is kept and its first Text gets the
           // value, so any extra runs or texts in the placeholder are dropped.
@@ -99,7 +99,7 @@ public class SpBuilder {
         }
       } else if (itemReplacementType.Equals("Table")) {
         var tableFormatInfo = _spContentService.GetTableFormatInfo(section.ContentName);
-        var contentControl = sdtElements.FirstOrDefault(sdt => ((Tag?)sdt.SdtProperties!.GetFirstChild<Tag>())?.Val == itemName);
+        var contentControl = sdtElements.FirstOrDefault(sdt => sdt.SdtProperties!.GetFirstChild<Tag>()?.Val == itemName);
         if (contentControl != null) {
           var templateDataTable = _tableBuilder!.BuildTable(section.ContentName);
           
