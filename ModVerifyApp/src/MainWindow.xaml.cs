@@ -157,17 +157,17 @@ public partial class MainWindow : Window
     public string GetFilename(string title)
     {
 
-        OpenFileDialog openFileDialog1 = new()
+        OpenFileDialog openFileDialog = new()
         {
             Title = title
         };
 
-        bool? userClickedOK = openFileDialog1.ShowDialog();
+        bool? userClickedOK = openFileDialog.ShowDialog();
 
         // Process input if the user clicked OK.
         if (userClickedOK == true)
         {
-            return openFileDialog1.FileName;
+            return openFileDialog.FileName;
         }
         return "";
     }
@@ -243,7 +243,7 @@ public partial class MainWindow : Window
     }
 
 
-    public void LoadUpdate_Click(object sender, EventArgs e)
+    public void LoadUpgrade_Click(object sender, EventArgs e)
     {
         _resultItems.Add(new ResultItem(""));
         _resultItems.Add(new ResultItem("Loading json and updating schema"));
@@ -335,9 +335,9 @@ public partial class MainWindow : Window
         _idNumVerify.LoadModule(mod);
 
         idErrorsList = _idNumVerify.VerifyIds(fixData);
-        foreach (var Errmsg in idErrorsList)
+        foreach (var errMsg in idErrorsList)
         {
-            _resultItems.Add(new ResultItem(Errmsg));
+            _resultItems.Add(new ResultItem(errMsg));
         }
 
         if (idErrorsList.Count == 0)
@@ -413,12 +413,12 @@ public partial class MainWindow : Window
 
         _resultItems.Clear();
 
-        var saveFileDialog1 = new SaveFileDialog
+        var saveFileDialog = new SaveFileDialog
         {
             Title = "Save MIS file"
         };
 
-        bool? userClickedOK = saveFileDialog1.ShowDialog();
+        bool? userClickedOK = saveFileDialog.ShowDialog();
 
         // The save is abandoned only on an explicit false result.
         if (userClickedOK == false)
@@ -427,7 +427,7 @@ public partial class MainWindow : Window
             return;
         }
 
-        string modFileName = saveFileDialog1.FileName;
+        string modFileName = saveFileDialog.FileName;
         // The chosen path is split the same way as on load: the directory goes to the directory
         // service and the bare name to SaveModule.
         _directoryService.SetModDocsDirectory(Path.GetDirectoryName(modFileName)!);
